@@ -91,6 +91,7 @@ public class Minigun : BaseWeapon
 
         if (Time.realtimeSinceStartup - lastShoot >= shootRate)
         {
+            lastShoot = Time.realtimeSinceStartup;
             // Aim point is 8 units ahead plus a random sideways offset of up to 0.4. Bullet pitch
             // is zeroed below so shots fly level.
             Vector3 pos = Random.onUnitSphere * 0.4f;

@@ -87,6 +87,9 @@ public class MinigunJobTests : Scene
         Do("wait 0.5");
         Assert.Equal("MinigunHold", sound.clip.name);
         Assert.NotEmpty(Active("MinigunBullet(Clone)"));
+        var fired = Active("MinigunBullet(Clone)").Length;
+        Do("wait 1");
+        Assert.InRange(Active("MinigunBullet(Clone)").Length - fired, 15, 20);
 
         Host.SetKey(KeyCode.Mouse0, false);
         Do("wait 0.1");
