@@ -26,6 +26,7 @@ public class BearAI : BaseBear
 
     private void Update()
     {
+        if (IsDead) return;
         if (Halt)
         {
             // Pinning the destination to the current position stops the agent while halted.
@@ -78,9 +79,9 @@ public class BearAI : BaseBear
         Debug.LogWarning("Bear Dead" + Health);
 
         // With the animator and agent off, the rigidbodies move the body. The hitbox goes inactive
-        // so bullet rays stop finding it.
+        // so bullet rays stop finding it. BearAI stays enabled for its FixedUpdate; Update returns
+        // while the bear is dead.
         gameObject.GetComponent<Animator>().enabled = false;
-        gameObject.GetComponent<BearAI>().enabled = false;
         gameObject.GetComponent<NavMeshAgent>().enabled = false;
         transform.Find("EnemyHitbox").gameObject.SetActive(false);
 

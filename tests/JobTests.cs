@@ -161,6 +161,24 @@ public class BearJobTests : Scene
         Assert.Equal(Find("Player").transform.position.ToString(), aside.destination.ToString());
         Assert.InRange(aside.transform.position.x, 29, 29.7f);
     }
+
+    [Fact]
+    public void ADeadBearIsClearedSixtySecondsAfterDeathOrRelease()
+    {
+        var left = Bear(0, 10, 0);
+        left.TakeDamage(5);
+        var dragged = Bear(1, 1.5f, 0);
+        dragged.TakeDamage(5);
+        Do("press E", "wait 30", "press E", "wait 29");
+        Assert.True(left.gameObject.activeSelf);
+        Do("wait 1.1");
+        Assert.False(left.gameObject.activeSelf);
+        Assert.True(dragged.gameObject.activeSelf);
+        Do("wait 29");
+        Assert.True(dragged.gameObject.activeSelf);
+        Do("wait 1.1");
+        Assert.False(dragged.gameObject.activeSelf);
+    }
 }
 
 public class GrinderJobTests : Scene
