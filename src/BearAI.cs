@@ -58,11 +58,17 @@ public class BearAI : BaseBear
     {
         if (deathStamp.HasValue)
         {
-            // Disabled 60 s of level time after death.
+            // Disabled 60 s of level time after death, and made whole again: Start does not run
+            // again when BearManager takes the bear from the pool.
             var z = Time.timeSinceLevelLoad - deathStamp;
             if (z.HasValue && z.Value > 60)
             {
                 gameObject.SetActive(false);
+                base.Start();
+                deathStamp = null;
+                gameObject.GetComponent<Animator>().enabled = true;
+                navAgent.enabled = true;
+                transform.Find("EnemyHitbox").gameObject.SetActive(true);
             }
         }
 

@@ -163,7 +163,7 @@ public class BearJobTests : Scene
     }
 
     [Fact]
-    public void ADeadBearIsClearedSixtySecondsAfterDeathOrRelease()
+    public void ADeadBearIsClearedSixtySecondsAfterDeathOrReleaseAndSpawnsAgainAlive()
     {
         var left = Bear(0, 10, 0);
         left.TakeDamage(5);
@@ -174,10 +174,18 @@ public class BearJobTests : Scene
         Do("wait 1.1");
         Assert.False(left.gameObject.activeSelf);
         Assert.True(dragged.gameObject.activeSelf);
+
         Do("wait 29");
         Assert.True(dragged.gameObject.activeSelf);
         Do("wait 1.1");
         Assert.False(dragged.gameObject.activeSelf);
+
+        Bear(0, 10, 0);
+        Do("wait 1");
+        Assert.True(left.gameObject.activeSelf);
+        Assert.Equal(5, left.Health);
+        Assert.True(left.GetComponent<Animator>().enabled && left.GetComponent<NavMeshAgent>().enabled);
+        Assert.True(left.transform.Find("EnemyHitbox").gameObject.activeSelf);
     }
 }
 
