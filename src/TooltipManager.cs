@@ -15,10 +15,6 @@ public class TooltipManager : MonoBehaviour {
 		image = toolTip.transform.Find("Image").GetComponent<Image>();
 		text = toolTip.transform.Find("Text").GetComponent<Text>();
 		toolTip.SetActive(false);
-
-		// Wiping every PlayerPrefs key at start makes all tips show again each run.
-		PlayerPrefs.DeleteAll();
-		Debug.LogWarning("DELETING ALL PLAYERPREF KEYS TooltipManager.cs Start");
 	}
 
 	private void Update() {

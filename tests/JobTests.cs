@@ -28,7 +28,7 @@ public class PlayerJobTests : Scene
     }
 
     [Fact]
-    public void EGrabsAndReleasesADeadBearOnlyAndTheTipShowsOnce()
+    public void EGrabsAndReleasesADeadBearOnlyAndTheTipShowsOnceAcrossRuns()
     {
         var joint = Find("Player").GetComponent<FixedJoint>();
         var bear = Bear(0, 1.5f, 0);
@@ -53,6 +53,12 @@ public class PlayerJobTests : Scene
         Do("wait 6.1");
         Assert.False(Find("ToolTip").activeSelf);
         Do("wait 1");
+        Assert.False(Find("ToolTip").activeSelf);
+
+        Example.Load();
+        Do("wait 0.02");
+        Bear(0, 1.5f, 0).TakeDamage(5);
+        Do("wait 0.02");
         Assert.False(Find("ToolTip").activeSelf);
     }
 

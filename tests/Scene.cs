@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 
-/// <summary>Each test starts on the example's own scene, with the random numbers seeded.</summary>
+/// <summary>Each test starts on the example's own scene, with the random numbers seeded and no saved settings.</summary>
 public abstract class Scene
 {
     protected Scene()
@@ -9,6 +9,7 @@ public abstract class Scene
         Host.Step();
         BearAI.Halt = false;
         Random.InitState(7);
+        PlayerPrefs.DeleteAll();
         Example.Load();
         Host.Step();
     }
