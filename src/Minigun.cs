@@ -229,9 +229,11 @@ public class Minigun : BaseWeapon
 
     private void ToggleWeapon()
     {
-        // Hiding the gun switches the player to running. Showing it switches back.
+        // Hiding the gun switches the player to running, and lets go of the trigger since input is
+        // no longer read. Showing it switches back.
         if (minigunMesh.activeSelf)
         {
+            if (state == 1 || state == 2) OnInputExit(touchPos);
             minigunMesh.SetActive(false);
             transform.root.GetComponent<MovementScript>().Running(true);
         }

@@ -79,7 +79,7 @@ public class PlayerJobTests : Scene
 public class MinigunJobTests : Scene
 {
     [Fact]
-    public void SpinsUpFiresSpinsDownAndHides()
+    public void SpinsUpFiresSpinsDownAndHidesAndHidingStopsTheFire()
     {
         var sound = Find("Minigun").GetComponent<AudioSource>();
         var rotating = Find("Rotating").transform;
@@ -109,6 +109,12 @@ public class MinigunJobTests : Scene
         Assert.False(Find("MinigunMesh").activeSelf);
         Do("press Mouse1");
         Assert.True(Find("MinigunMesh").activeSelf);
+
+        Host.SetKey(KeyCode.Mouse0, true);
+        Do("wait 0.6", "press Mouse1", "wait 2.1");
+        Host.SetKey(KeyCode.Mouse0, false);
+        Assert.Equal("MinigunExit", sound.clip.name);
+        Assert.Empty(Active("MinigunBullet(Clone)"));
     }
 
     [Fact]
