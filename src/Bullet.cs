@@ -16,16 +16,16 @@ public class Bullet : MonoBehaviour
     void Update()
     {
         RaycastHit hit;
-        // The 2-unit probe equals one step at 50 fps (100 × 0.02). At lower frame rates each step
-        // moves farther than the probe reaches.
-        if (Physics.Raycast(transform.position, transform.forward, out hit, 2f))
+        // The probe reaches as far as this frame's step, so at any frame rate each hitbox on the
+        // path is met once and none is skipped.
+        if (Physics.Raycast(transform.position, transform.forward, out hit, Time.deltaTime * 100f))
         {
             if (hit.collider.name == "EnemyHitbox")
             {
                 effectManager.RequestEffectAtPosition("CoolBloodFX",
                     hit.transform.position + Random.onUnitSphere * 0.6f, 0, 0.75f);
-                // Deals 1 damage to the BaseBear on the hitbox's parent for each frame the ray
-                // touches it. The bullet stays active after a hit.
+                // Deals 1 damage to the BaseBear on the hitbox's parent. The bullet stays active
+                // after a hit.
                 hit.collider.transform.parent.GetComponent<BaseBear>().TakeDamage(1);
             }
         }

@@ -136,6 +136,25 @@ public class MinigunJobTests : Scene
         var knock = bear.transform.DeepFindChild("Base HumanSpine4").GetComponent<Rigidbody>().velocity;
         Assert.True(Vector3.Angle(knock, Find("Player").transform.forward) < 1 && Vector3.Distance(knock, Vector3.zero) > 200);
     }
+
+    [Fact]
+    public void ABulletSkipsNoBearAtALowFrameRateAndDealsOneDamageAtAHighOne()
+    {
+        var standing = Bear(0, 0, 8);
+        BearAI.Halt = true;
+        Host.SetFrameTime(0.1f);
+        Do("mouse 400 400", "hold Mouse0 1.5");
+        Assert.True(standing.Health < 5);
+
+        standing.gameObject.SetActive(false);
+        Host.SetFrameTime(0.005f);
+        var bear = Bear(1, 0, 8);
+        Host.SetKey(KeyCode.Mouse0, true);
+        for (var i = 0; i < 400 && bear.Health == 5; i++) Do("wait 0.005");
+        Do("wait 0.02");
+        Host.SetKey(KeyCode.Mouse0, false);
+        Assert.Equal(4, bear.Health);
+    }
 }
 
 public class BearJobTests : Scene

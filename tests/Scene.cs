@@ -1,11 +1,13 @@
 using System.Linq;
 using UnityEngine;
 
-/// <summary>Each test starts on the example's own scene, with the random numbers seeded and no saved settings.</summary>
+/// <summary>Each test starts on the example's own scene, with the random numbers seeded, no key held and no saved settings.</summary>
 public abstract class Scene
 {
     protected Scene()
     {
+        Host.SetFrameTime(0.02f);
+        foreach (var key in System.Enum.GetValues<KeyCode>()) Host.SetKey(key, false);
         Host.Step();
         BearAI.Halt = false;
         Random.InitState(7);

@@ -105,14 +105,14 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Every frame is one fixed step of 0.02 s.</summary>
+    /// <summary>Every frame is one fixed step, of 0.02 s unless the host sets another length.</summary>
     public static class Time
     {
-        internal static int frame, levelFrame;
+        internal static double clock, levelStart;
 
-        public static float deltaTime => 0.02f;
-        public static float time => frame * deltaTime;
-        public static float timeSinceLevelLoad => (frame - levelFrame) * deltaTime;
+        public static float deltaTime { get; internal set; } = 0.02f;
+        public static float time => (float)clock;
+        public static float timeSinceLevelLoad => (float)(clock - levelStart);
         public static float realtimeSinceStartup => time;
     }
 }
