@@ -153,8 +153,8 @@ public class Minigun : BaseWeapon
 
     void CheckInput()
     {
-        // Fire input is read only when the cursor ray hits a collider. Over empty space, press,
-        // hold and release are ignored.
+        // Press and hold are read only when the cursor ray hits a collider. A release over empty
+        // space still lets go of the trigger.
         Vector3 position = Input.mousePosition;
         Ray ray = Camera.main.ScreenPointToRay(position);
         RaycastHit objHit;
@@ -180,6 +180,10 @@ public class Minigun : BaseWeapon
                     OnInputHold(vh);
                 }
             }
+        }
+        else if (minigunMesh.activeSelf && Input.GetMouseButtonUp(0))
+        {
+            OnInputExit(touchPos);
         }
 
         // Right mouse toggles the gun even when the cursor ray hits nothing.
