@@ -49,16 +49,16 @@ public class EffectPoolManager : MonoBehaviour
             scaleVector.y = scale;
             scaleVector.z = scale;
             effect.localScale = scaleVector;
+            effect.gameObject.SetActive(true);
 
             var soundEffect = effect.GetComponent<AudioSource>();
             if (soundEffect != null)
             {
                 if (soundVolume == -1) soundVolume = soundEffect.volume;
+                soundEffect.volume = soundVolume;
                 if (!soundEffect.enabled) soundEffect.enabled = true;
                 soundEffect.Play();
             }
-
-            effect.gameObject.SetActive(true);
         }
         else Debug.LogWarning("Effect is Null");
     }
