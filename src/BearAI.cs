@@ -35,10 +35,10 @@ public class BearAI : BaseBear
         }
 
         var vectorDiff = transform.position - player.transform.position;
-        var direction = Vector3.Angle(vectorDiff, player.forward);
+        var angle = Vector3.Angle(vectorDiff, player.forward);
         // A bear inside half the spotlight's cone in front of the player runs to a point 100 units
         // ahead of the player at 1.75x speed.
-        if (direction < spotlightAngle / 2)
+        if (angle < spotlightAngle / 2)
         {
             navAgent.destination = player.position + player.forward * 100;
             navAgent.angularSpeed = 300;
@@ -60,8 +60,7 @@ public class BearAI : BaseBear
         {
             // Disabled 60 s of level time after death, and made whole again: Start does not run
             // again when BearManager takes the bear from the pool.
-            var z = Time.timeSinceLevelLoad - deathStamp;
-            if (z.HasValue && z.Value > 60)
+            if (Time.timeSinceLevelLoad - deathStamp > 60)
             {
                 gameObject.SetActive(false);
                 base.Start();
