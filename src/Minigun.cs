@@ -72,17 +72,13 @@ public class Minigun : BaseWeapon
     private void Shoot()
     {
         Vector3 position = Input.mousePosition;
-        Vector3 target = Camera.main.ScreenToWorldPoint(position);
 
         Ray ray = Camera.main.ScreenPointToRay(position);
         RaycastHit objHit;
         if (Physics.Raycast(ray, out objHit))
         {
-            var objHitPoint = objHit.point;
-            Vector3 vh = objHit.point;
-
             // Faces the cursor's hit point, then zeroes the pitch so the gun turns only around Y.
-            transform.LookAt(vh);
+            transform.LookAt(objHit.point);
 
             Vector3 eulerRotation = transform.eulerAngles;
             eulerRotation.x = 0;
@@ -160,24 +156,24 @@ public class Minigun : BaseWeapon
         RaycastHit objHit;
         if (Physics.Raycast(ray, out objHit))
         {
-            Vector3 vh = objHit.point;
+            Vector3 hitPoint = objHit.point;
 
-            vh.y = 1;
+            hitPoint.y = 1;
 
             if (minigunMesh.activeSelf)
             {
                 // Press, release and hold are exclusive within a frame and checked in that order.
                 if (Input.GetMouseButtonDown(0))
                 {
-                    OnInputDown(vh);
+                    OnInputDown(hitPoint);
                 }
                 else if (Input.GetMouseButtonUp(0))
                 {
-                    OnInputExit(vh);
+                    OnInputExit(hitPoint);
                 }
                 else if (Input.GetMouseButton(0))
                 {
-                    OnInputHold(vh);
+                    OnInputHold(hitPoint);
                 }
             }
         }

@@ -29,20 +29,16 @@ public class MovementScript : MonoBehaviour {
 		controller.Move(moveDirection * Time.deltaTime * myMovementSpeed);
 
 		Vector3 mousePosition = Input.mousePosition;
-		Vector3 worldPosition = Camera.main.ScreenToWorldPoint(mousePosition);
 		Ray ray = Camera.main.ScreenPointToRay(mousePosition);
 		RaycastHit hit;
 		if (Physics.Raycast(ray, out hit)) {
 			if (hit.transform.tag == "Ground") {
-				Vector3 p2 = hit.point;
-				p2.y = 1f;
-				
-				Vector3 p3 = hit.point;
-				p3.y = 0f;
+				Vector3 groundPoint = hit.point;
+				groundPoint.y = 0f;
 
 				// Looking at a point on y 0 and then zeroing x and z keeps only the yaw, so the
 				// player never tilts toward the ground.
-				transform.LookAt(p3);
+				transform.LookAt(groundPoint);
 				Vector3 euler = transform.localEulerAngles;
 				euler = Vector3.Lerp(transform.localEulerAngles, euler, Time.deltaTime * 0.1f);
 				euler.x = 0f;
