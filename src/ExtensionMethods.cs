@@ -18,8 +18,6 @@ public static class ExtensionMethods
 
     public static GameObject FindChild(this MonoBehaviour obj, string name)
     {
-        GameObject child = null;
-
         // Includes inactive objects and the object itself. Returns the first name match, or null.
         Transform[] allChildren = obj.transform.GetComponentsInChildren<Transform>(true);
 
@@ -31,7 +29,7 @@ public static class ExtensionMethods
             }
         }
 
-        return child;
+        return null;
     }
 
     /// <summary>
@@ -39,8 +37,6 @@ public static class ExtensionMethods
     /// </summary>
     public static GameObject DeepFindChild(this Transform obj, string name)
     {
-        GameObject child = null;
-
         Transform[] allChildren = obj.GetComponentsInChildren<Transform>(true);
 
         foreach (var item in allChildren)
@@ -51,7 +47,7 @@ public static class ExtensionMethods
             }
         }
 
-        return child;
+        return null;
     }
 
     /// <summary>

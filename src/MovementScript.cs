@@ -19,7 +19,7 @@ public class MovementScript : MonoBehaviour {
 		flareManager = GameObject.Find("FlareManager").GetComponent<FlareManager>();
 		tooltipManager = GameObject.Find("Canvas").GetComponent<TooltipManager>();
 		originalMovementSpeed = 3.33f;
-		myMovementSpeed = 3.33f;
+		myMovementSpeed = originalMovementSpeed;
 	}
 	
 	private void Update() {
